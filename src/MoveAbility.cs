@@ -1,0 +1,4 @@
+public class MoveAbility : Ability {
+
+	public float speedMultiplyer = 1;
+}

@@ -1,0 +1,7 @@
+public enum TaskType {
+	None,
+	Eat,
+	KillPeacefulAnimal,
+	KillPredator,
+	KillBoss
+}
