@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine's physics, audio, UI and scene modules (not rebuilt here).
 using System;
 using System.Linq;
-using UnityEngine;
 
 namespace UnityEngine {
 	public class Sprite : Object { }
