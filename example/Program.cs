@@ -137,7 +137,7 @@ StatBar bottom = ui.bottomProgressBar;
 var log = new List<string> ();
 void Step (string what, int frames, StatBar bar) {
 	Frames (frames);
-	log.Add ($"{what} {bar.FillAmount:0.##}{(bar.gameObject.activeSelf ? "" : " hidden")}");
+	log.Add ($"{what} {bar.FillAmount:0.##}{(bar == null ? " destroyed" : bar.gameObject.activeSelf ? "" : " hidden")}");
 }
 ui.ShowProgressBar (null, 0.2f, 1, 4, false);
 Step ("ShowProgressBar 0.2 to 1 in 4 s: at 1 s", 10, bottom);

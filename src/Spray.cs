@@ -18,15 +18,15 @@ public class Spray : MonoBehaviour {
 	void OnTriggerEnter(Collider col){
 		animal = col.GetComponent<Animal>();
 		if(animal!=null && animal.side==0){
-			moveAbility = animal.GetAbility<MoveAbility>();
-			health = animal.GetAbility<Health>();
-
-			// Re-entering restarts the attack; the speed halving of the stopped coroutine is
-			// undone first so the slow does not stack.
+			// Entering restarts the attack; the speed halving of the stopped coroutine is undone
+			// first, on the animal it slowed, so the slow does not stack or stay.
 			if(attackCoroutine!=null){
 				StopCoroutine(attackCoroutine);
 				moveAbility.speedMultiplyer*=2;
 			}
+			moveAbility = animal.GetAbility<MoveAbility>();
+			health = animal.GetAbility<Health>();
+
 			attackCoroutine = StartCoroutine(AttackCoroutine(5f));
 		}else
 			animal = null;

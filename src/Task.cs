@@ -63,6 +63,7 @@ public class Task {
 		// Pays 50 and moves to the next task once progress reaches the goal, also when called from
 		// Activate.
 		if (progress >= neededProgress) {
+			completed = true;
             LANRIDOR.GameManager.Instance.AddMoney(50);//add money
 
             GBNHZshow.Instance.Show("missionTrigger1");

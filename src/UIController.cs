@@ -89,7 +89,7 @@ public class UIController : MonoBehaviour {
 	public void ResetProgressBar( Sprite sprite, float value ) {
 		if( progressBarCoroutine != null )
 			StopCoroutine ( progressBarCoroutine );
-		bottomProgressBar.fader.sprite = sprite;
+		bottomProgressBar.icon.sprite = sprite;
 		bottomProgressBar.FillRaw (value);
 	}
 
@@ -158,6 +158,8 @@ public class UIController : MonoBehaviour {
 		}
 
 		targetBar.gameObject.SetActive (false);
+		// Bars made by NewProgressBar are not reused; only the bottom bar stays.
+		if( targetBar != bottomProgressBar ) Destroy (targetBar.gameObject);
 	}
 
 

@@ -125,7 +125,7 @@ public class GameTests {
 			c.gameObject.AddComponent<MoveAbility> ();
 			c.gameObject.AddComponent<Health> ();
 		});
-		Collider deer = Animal (0), wolf = Animal (1);
+		Collider deer = Animal (0), wolf = Animal (1), doe = Animal (0);
 		Frames (1);
 		spray.gameObject.SendMessage ("OnTriggerEnter", wolf);
 		spray.gameObject.SendMessage ("OnTriggerEnter", deer);
@@ -139,6 +139,9 @@ public class GameTests {
 		Assert.Equal (100, wolf.GetComponent<Health> ().health);
 		spray.gameObject.SendMessage ("OnTriggerExit", deer);
 		Assert.False (spray.audio.isPlaying);
+		spray.gameObject.SendMessage ("OnTriggerEnter", deer);
+		spray.gameObject.SendMessage ("OnTriggerEnter", doe);
+		Assert.Equal ((1f, 0.5f), (deer.GetComponent<MoveAbility> ().speedMultiplyer, doe.GetComponent<MoveAbility> ().speedMultiplyer));
 	}
 
 	[Fact]
@@ -198,7 +201,7 @@ public class GameTests {
 		Frames (10);
 		Assert.Equal (0.5f, extra.FillAmount, 0.01f);
 		Frames (21);
-		Assert.False (extra.gameObject.activeSelf);
+		Assert.True (extra == null);
 		ui.ResetProgressBar (null, 0.3f);
 		Assert.Equal (60, bottom.bar.rectTransform.sizeDelta.x, 0.01f);
 		ui.FadeTo (new Color (0, 0, 0, 1), 1);
