@@ -36,7 +36,7 @@ public class WorldInit : MonoBehaviour {
 
 		for (int i = 0; i < prefabs.Length; i++) {
 			if(prefabs[i] != null) {
-				GameObject go = GameObject.Instantiate (prefabs [i]);
+				GameObject.Instantiate (prefabs [i]);
 			}
 		}
 
