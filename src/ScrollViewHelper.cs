@@ -32,7 +32,7 @@ public class ScrollViewHelper : MonoBehaviour {
 
 		// Each step is itemsPerScroll/totalItems of the normalized range, e.g. 3 of 12 items moves
 		// 0.25, clamped to 1. A zero totalItems gives infinity here.
-		scrollTarget += (float)itemsPerScroll/(float)totalItems;
+		scrollTarget += (float)itemsPerScroll/totalItems;
 		if(scrollTarget>1){
 			scrollTarget = 1f;
 		}
@@ -41,7 +41,7 @@ public class ScrollViewHelper : MonoBehaviour {
 
 	public void ScrollLeft(){
 		
-		scrollTarget -= (float)itemsPerScroll/(float)totalItems;
+		scrollTarget -= (float)itemsPerScroll/totalItems;
 		if(scrollTarget<0){
 			scrollTarget = 0f;
 		}
